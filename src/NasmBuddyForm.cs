@@ -195,6 +195,8 @@ namespace NasmBuddy
 					writer.Write((decimal)errorsAndWarningsRichTextBox.Font.Size);
 					writer.Write((int)errorsAndWarningsRichTextBox.Font.Style);
 				}
+
+				m_NeedsSaving = false;
 			}
 			catch (Exception exe)
 			{
