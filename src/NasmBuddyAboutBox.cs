@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace NasmBuddy
@@ -15,7 +16,7 @@ namespace NasmBuddy
 		{
 			InitializeComponent();
 
-			versionLabel.Text = "Version " + Application.ProductVersion;
+			versionLabel.Text = "Version " + Assembly.GetExecutingAssembly().GetName().Version;
 		}
 
 		private void InitializeComponent()
@@ -52,14 +53,14 @@ namespace NasmBuddy
 			this.descriptionLabel.ForeColor = System.Drawing.Color.Blue;
 			this.descriptionLabel.Location = new System.Drawing.Point(14, 65);
 			this.descriptionLabel.Name = "descriptionLabel";
-			this.descriptionLabel.Size = new System.Drawing.Size(300, 13);
+			this.descriptionLabel.Size = new System.Drawing.Size(400, 13);
 			this.descriptionLabel.TabIndex = 2;
 			this.descriptionLabel.Text = "Assembles your source files with nasm, each with its own settings.";
 			// 
 			// okButton
 			// 
 			this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
-			this.okButton.Location = new System.Drawing.Point(257, 92);
+			this.okButton.Location = new System.Drawing.Point(357, 92);
 			this.okButton.Name = "okButton";
 			this.okButton.Size = new System.Drawing.Size(75, 23);
 			this.okButton.TabIndex = 3;
@@ -69,7 +70,7 @@ namespace NasmBuddy
 			// NasmBuddyAboutBox
 			// 
 			this.AcceptButton = this.okButton;
-			this.ClientSize = new System.Drawing.Size(344, 127);
+			this.ClientSize = new System.Drawing.Size(444, 127);
 			this.Controls.Add(this.okButton);
 			this.Controls.Add(this.descriptionLabel);
 			this.Controls.Add(this.versionLabel);
