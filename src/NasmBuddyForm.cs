@@ -763,8 +763,9 @@ namespace NasmBuddy
 			foreach (NasmJobDiscription d in m_TreeNodeJobs)
 			{
 				// The include paths are reread from the box for every job, so every job gets the
-				// same set.
+				// same set, and only the paths in the box now.
 				string[] includedPaths = GetLines(includeFileSearchPathsRichTextBox);
+				d.ClearIncludeFileSearchPaths();
 				
 				if (includedPaths != null)
 				{
@@ -790,10 +791,6 @@ namespace NasmBuddy
 			{
 				MessageBox.Show("All files assemled!", "Done!", MessageBoxButtons.OK, MessageBoxIcon.Information);
 			}
-
-			// A completed assemble run counts as a clean state even if nothing was explicitly
-			// saved.
-			m_NeedsSaving = false;
 		}
 
 		void exitToolStripMenuItem_Click(object sender, EventArgs e)
@@ -855,7 +852,7 @@ namespace NasmBuddy
 		/// <summary>
 		/// If nasm.exe already resolves from the working directory, it is reused as is. Otherwise
 		/// the bundled bytes are written next to the executing assembly, overwriting any file of
-		/// that name.
+		/// that name, and the box gets that file's full path.
 		/// </summary>
 		void useBundledNasmButton_Click(object sender, EventArgs e)
 		{
@@ -870,7 +867,7 @@ namespace NasmBuddy
 				string dir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 				
 				File.WriteAllBytes(dir + @"\nasm.exe", Properties.Resources.nasm);
-				nasmExecutableTextBox.Text = "nasm.exe";
+				nasmExecutableTextBox.Text = Path.Combine(dir, "nasm.exe");
 			}
 			catch (Exception exe)
 			{
@@ -1101,8 +1098,8 @@ namespace NasmBuddy
 			string[] files = e.Data.GetData(DataFormats.FileDrop) as string[];
 
 			// Each dropped path becomes its own job with default settings, and the same file may
-			// be added more than once. Unlike adding files with the button, a drop does not mark
-			// the project as needing a save.
+			// be added more than once. As with adding files with the button, a drop marks the
+			// project as needing a save.
 			foreach (string file in files)
 			{
 				NasmJobDiscription d = new NasmJobDiscription(file);
@@ -1112,6 +1109,8 @@ namespace NasmBuddy
 				sourceFilesTreeView.Nodes.Add(n);
 				m_TreeNodeJobs[n] = d;
 			}
+
+			m_NeedsSaving = true;
 		}
 		
 		void clearErrorsAndWarningsButton_Click(object sender, EventArgs e)

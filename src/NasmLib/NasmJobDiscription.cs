@@ -57,5 +57,10 @@ namespace NasmLib
 				m_IncludeFileSearchPaths[m_IncludeFileSearchPaths.Length] = path.Trim();
 			}
 		}
+
+		public void ClearIncludeFileSearchPaths()
+		{
+			m_IncludeFileSearchPaths.Clear();
+		}
 	}
 }

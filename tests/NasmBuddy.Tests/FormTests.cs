@@ -74,7 +74,8 @@ namespace NasmBuddy.Tests
 			string folder = System.IO.Path.GetDirectoryName(typeof(NasmBuddyForm).Assembly.Location);
 			string workingFolder = Directory.GetCurrentDirectory();
 			File.Delete(System.IO.Path.Combine(folder, "nasm.exe"));
-			Directory.SetCurrentDirectory(folder);
+			// Started from another folder, the box must still name the nasm.exe that was written.
+			Directory.SetCurrentDirectory(m_Dir);
 			try
 			{
 				using (FormDriver ui = new FormDriver())
@@ -83,7 +84,7 @@ namespace NasmBuddy.Tests
 
 					byte[] bundled = (byte[])typeof(NasmBuddyForm).Assembly.GetType("NasmBuddy.Properties.Resources").GetProperty("nasm", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 					Assert.Equal(bundled, File.ReadAllBytes(System.IO.Path.Combine(folder, "nasm.exe")));
-					Assert.Equal("nasm.exe", ui.Field<TextBox>("nasmExecutableTextBox").Text);
+					Assert.Equal(System.IO.Path.Combine(folder, "nasm.exe"), ui.Field<TextBox>("nasmExecutableTextBox").Text);
 
 					ui.Answer(FormDriver.Job("OK", "sourceFileTextBox", FormDriver.Write(Path("good.asm"), "db 7\n"), "outputFileTextBox", Path("good.bin")), FormDriver.Click("OK"));
 					ui.Call("addSourceFilesButton_Click");
@@ -185,6 +186,10 @@ namespace NasmBuddy.Tests
 				Assert.Equal("b.asm", ui.Field<TreeView>("sourceFilesTreeView").Nodes[1].Text);
 				Assert.Equal(new[] { "a.asm", "b.asm" }, ui.Jobs.ConvertAll(j => j.AssemblyFileName));
 				Assert.Equal(NasmOutputFormats.Bin, ui.Jobs[1].OutputFormat);
+
+				ui.Answer(FormDriver.Click("No"));
+				ui.Call("closeToolStripMenuItem_Click");
+				Assert.Equal(new[] { "Don't loose your job!: Save current job before closing?" }, ui.Shown);
 			}
 		}
 
@@ -241,6 +246,14 @@ namespace NasmBuddy.Tests
 				Assert.Equal("Done!: Some files may not have assembled, check the errors and warnings...", ui.Shown[1]);
 				Assert.Equal(new byte[] { 42 }, File.ReadAllBytes(Path("main.bin")));
 				Assert.StartsWith(Path("bad.asm") + ":1: error:", ui.Field<RichTextBox>("errorsAndWarningsRichTextBox").Text);
+
+				// A path taken out of the box is no longer passed; assembling saves nothing, so Close still asks.
+				ui.Field<RichTextBox>("includeFileSearchPathsRichTextBox").Text = "";
+				ui.Answer(FormDriver.Click("OK"), FormDriver.Click("No"));
+				ui.Call("assembleButton_Click");
+				Assert.StartsWith(Path("main.asm") + ":1: error: unable to open include file", ui.Field<RichTextBox>("errorsAndWarningsRichTextBox").Text);
+				ui.Call("closeToolStripMenuItem_Click");
+				Assert.Equal("Don't loose your job!: Save current job before closing?", ui.Shown[3]);
 			}
 		}
 
